@@ -1,0 +1,58 @@
+using Welririx.UI.Web;
+using System;
+
+namespace Welririx.SolidWasteManagement 
+{
+
+	/// <summary>
+	/// Page class for the dialog that asks whether to transfer, skip or stop when an address
+	/// already belongs to another route.
+	/// </summary>
+	public class SolidWasteTransferRouteAddress : Welririx.UI.Web.Controls.Page
+	{
+
+
+		#region controls declaration
+		protected Welririx.UI.Web.Controls.NavigationBar navBar;
+		protected Welririx.UI.Web.Controls.Label Label2;
+		protected Welririx.UI.Web.Controls.Button Button1;
+		protected Welririx.UI.Web.Controls.Button Button2;
+		protected Welririx.UI.Web.Controls.Button Button3;
+		protected Welririx.UI.Web.Controls.TextTemplate ttTransfer;
+		protected Welririx.UI.Web.Controls.Label lblTransfer;
+		protected Welririx.UI.Web.Controls.TextTemplate ttSkip;
+		protected Welririx.UI.Web.Controls.Label lblMeterExists;
+		protected Welririx.UI.Web.Controls.TextTemplate ttStop;
+		protected Welririx.UI.Web.Controls.Label lblTransferMeter;
+		protected Welririx.UI.Web.Controls.Label Label3;
+		#endregion
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{		
+		}
+
+		#region Web Form Designer generated code
+		/// <summary>
+		/// InitializeComponent must run before base.OnInit so the Page_Load handler is attached
+		/// before the load phase.
+		/// </summary>
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
