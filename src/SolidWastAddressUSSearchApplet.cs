@@ -504,9 +504,9 @@ namespace Welririx.SolidWasteManagement
                             // Pattern matches on the last character of the street number, so a
                             // number ending in a letter matches neither Even nor Odd.
                             if(strValue.Equals("Even"))
-                                conditions.Add(new IDOperativeByCommonID("Property", "Address.StreetNumber", ComparisonOperator.Contains, "%[0,2,4,6,8]"));
+                                conditions.Add(new IDOperativeByCommonID("Property", "Address.StreetNumber", ComparisonOperator.Like, "%[0,2,4,6,8]"));
                             else if (strValue.Equals("Odd"))
-                                conditions.Add(new IDOperativeByCommonID("Property", "Address.StreetNumber", ComparisonOperator.Contains, "%[1,3,5,7,9]"));
+                                conditions.Add(new IDOperativeByCommonID("Property", "Address.StreetNumber", ComparisonOperator.Like, "%[1,3,5,7,9]"));
                         }
                         sqlBuilder.SetAllWhereOperatives(conditions);
                     }
@@ -542,7 +542,7 @@ namespace Welririx.SolidWasteManagement
                             actionStatus += address.AsString(out sAddress);
                         // Column order must match dTableRouteAddr. The first column is the key
                         // that select-all reads by index 0.
-                        dTableRouteAddr.Rows.Add(new object[] { address.AddressKey,sAddress,address.Area,address.SubDivisionCode.Code});
+                        dTableRouteAddr.Rows.Add(new object[] { address.AddressKey,sAddress,address.Area.Code,address.SubDivisionCode.Code});
                     }                    
                     object gridObj = GetControlValue(GetDecoratedName("gridAddr"));
                     if (gridObj != null)
@@ -570,7 +570,7 @@ namespace Welririx.SolidWasteManagement
             Result result = Result.Success;
             string sMessage = null;
             if (ServerApplication.Strings != null)
-                result = result + ServerApplication.Strings.LoadLocalString(out sMessage, this, sMsgID);
+                result = result + ServerApplication.Strings.LoadLocalString(ref sMessage, this, sMsgID);
             if (result.IsSuccess && sMessage != null && sMessage.Length > 0)
                 result = result + OpenMessageBox(sMessage);
             return result;

@@ -109,7 +109,7 @@ namespace Welririx.SolidWasteManagement
 		protected override Result InitialLoad()
 		{
 			Result lobjResult = base.InitialLoad();
-			lobjResult += this.SwapView("uccAddressSearchGrid",(this.PagePath + "/WaterMeterBillingAddressSearchGrid.ascx"));
+			lobjResult += this.SwapView("uccAddressSearchGrid",(this.PagePath + "/SolidWasteAddressSearchGrid.ascx"));
 			return lobjResult;
 		}
 
@@ -589,7 +589,7 @@ namespace Welririx.SolidWasteManagement
 					// A row is added even if loading or formatting failed, in which case the loop
 					// breaks on the next pass.
 					table.Rows.Add(new Object[] { objAddress.AddressKey, tempString, 
-										objAddress.Area, objAddress.SubDivisionCode.Code});
+										objAddress.Area.Code, objAddress.SubDivisionCode.Code});
 				}
                 
 				//Populate the table with data
@@ -620,7 +620,7 @@ namespace Welririx.SolidWasteManagement
 			Result lobjResult = Result.Success;
 			string resultString = null;
 			if(ServerApplication.Strings != null)
-				lobjResult += ServerApplication.Strings.LoadLocalString(out resultString, this, sMsgID);
+				lobjResult += ServerApplication.Strings.LoadLocalString(ref resultString, this, sMsgID);
 			// No message box is opened when the localized string is missing or empty.
 			if(lobjResult.IsSuccess && resultString != null && resultString.Length > 0)
 				lobjResult += OpenMessageBox(resultString);            

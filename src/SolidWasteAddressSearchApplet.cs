@@ -285,7 +285,7 @@ namespace Welririx.SolidWasteManagement
 
             DataSet dset = null;
             if (rsltReturn.IsSuccess)
-                rsltReturn += ds.Select(selectCollection, whereCollection, ref dset);
+                rsltReturn += ds.Select(selectCollection, whereCollection, out dset);
 
             if (rsltReturn.IsSuccess && dset != null && dset.Tables.Count > 0 && dset.Tables[0].Rows.Count > 0)
             {
@@ -389,9 +389,9 @@ namespace Welririx.SolidWasteManagement
                         int iMaxIndex = NullDefault.IntDefault;
                         int iMaxSeq = NullDefault.IntDefault;
 
-                        rsltReturn += RouteAddress.GetMaxIndexNo(ref iMaxIndex);
+                        rsltReturn += RouteAddress.GetMaxIndexNo(out iMaxIndex);
                         if (rsltReturn.IsSuccess)
-                            rsltReturn += RouteAddress.GetMaxSequenceNumber(ref iMaxSeq);
+                            rsltReturn += RouteAddress.GetMaxSequenceNumber(out iMaxSeq);
                         if (rsltReturn.IsSuccess)
                         {
                             RouteAddress.IndexNumber = iMaxIndex + 1;
@@ -411,9 +411,9 @@ namespace Welririx.SolidWasteManagement
                     int iMaxIndex = NullDefault.IntDefault;
                     int iMaxSeq = NullDefault.IntDefault;
 
-                    rsltReturn += RouteAddress.GetMaxIndexNo(ref iMaxIndex);
+                    rsltReturn += RouteAddress.GetMaxIndexNo(out iMaxIndex);
                     if (rsltReturn.IsSuccess)
-                        rsltReturn += RouteAddress.GetMaxSequenceNumber(ref iMaxSeq);
+                        rsltReturn += RouteAddress.GetMaxSequenceNumber(out iMaxSeq);
                     if (rsltReturn.IsSuccess)
                     {
                         RouteAddress.IndexNumber = iMaxIndex + 1;
@@ -527,7 +527,7 @@ namespace Welririx.SolidWasteManagement
             if (cntrAddressSearch != null)
             {
                 // Fills selectCollection and whereCollection through this call. The address key is
-                // read later from column 2 of the result, so it depends on the column order
+                // read later from column 0 of the result, so it depends on the column order
                 // returned here.
                 rsltReturn += base.CallChildApplet(cntrAddressSearch, "GetSearchParams", selectCollection, whereCollection, true);
 
@@ -582,7 +582,7 @@ namespace Welririx.SolidWasteManagement
                         sqlClient.SetAllWhereOperatives(whereCollection);
                     }
 
-                    rsltReturn += sqlClient.ExecuteSql(ref dscollection);
+                    rsltReturn += sqlClient.ExecuteSql(out dscollection);
                 }
 
                 if ( rsltReturn.IsSuccess && dscollection != null && dscollection.Tables.Count > 0 )
@@ -613,13 +613,13 @@ namespace Welririx.SolidWasteManagement
                             break;
 
                         rsltReturn += Address.Clear();
-                        Address.AddressKey = Converter.CastToInt(dRow[2]);
+                        Address.AddressKey = Converter.CastToInt(dRow[0]);
                         rsltReturn += Address.LoadByKey();
 
                         //Get Address full string
                         string resultAsString = NullDefault.StringDefault;
                         if (rsltReturn.IsSuccess)
-                            rsltReturn += Address.AsString(ref resultAsString);
+                            rsltReturn += Address.AsString(out resultAsString);
 
                         if (rsltReturn.IsSuccess)
                             dtblgridAddress.Rows.Add(new object[4] {Address.AddressKey, resultAsString, Address.Area.Code, Address.SubDivisionCode.Code });

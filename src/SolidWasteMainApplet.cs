@@ -267,7 +267,7 @@ namespace Welririx.SolidWasteManagement
 			CDBSchema oRSchema						= null;
 			DataSource oRDataSource					= new DataSource();
 			SchemaLoader oRLoader					= new SchemaLoader(this.CurrentUser.GetProvider());
-			oResult += oRLoader.GenerateSchemaByCommonID("SolidWasteManagement", m_Route, out oRSchema);
+			oResult += oRLoader.GenerateSchemaByCommonID("SolidWasteManagement", m_Route, ref oRSchema);
 			if (oResult.IsSuccess)
 			{
 				oResult += oRDataSource.Init(oRSchema, this.CurrentUser.GetProvider());
@@ -361,7 +361,7 @@ namespace Welririx.SolidWasteManagement
 
 			if (ServerApplication.Strings != null)
 			{
-				oResult += ServerApplication.Strings.LoadLocalString(out strMsg, this, sMsgID);
+				oResult += ServerApplication.Strings.LoadLocalString(ref strMsg, this, sMsgID);
 			}
 
 			// No message box opens when the string is missing or empty.
@@ -676,7 +676,7 @@ namespace Welririx.SolidWasteManagement
 
 			if (ServerApplication.Strings != null)
 			{
-				oResult += ServerApplication.Strings.LoadLocalString(out strMsg, this, sMsgID);
+				oResult += ServerApplication.Strings.LoadLocalString(ref strMsg, this, sMsgID);
 			}
 			// The focus and message are set even if no string loaded, in which case strMsg may be
 			// null.
@@ -819,9 +819,9 @@ namespace Welririx.SolidWasteManagement
 			ds				= null;
 			string strSql	= "";
 
-			// Keys of 1 or less run no query, leaving ds null and the result a success; callers
+			// Keys of 0 or less (no route) run no query, leaving ds null and the result a success; callers
 			// must handle a null data set.
-			if (iRouteKey > 1)
+			if (iRouteKey > 0)
 			{
 				// Columns are read by position in LoadMeterPositionsGrid (0 key, 1 index, 2
 				// sequence, 3 address key, 4 comments), so this select list's order must not

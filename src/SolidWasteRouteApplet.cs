@@ -645,7 +645,7 @@ namespace Welririx.SolidWasteManagement
 
 							if(res.IsSuccess)
 							{
-								res += addr.AsString(ref sAddress);
+								res += addr.AsString(out sAddress);
 							}
 						}
 
@@ -735,7 +735,7 @@ namespace Welririx.SolidWasteManagement
 			    try
 				{
 					res += DataServices.ExecSQL(CurrentUser.GetProvider(), sSQL, 
-						(DBParameterCollection)null, ref ds);
+						(DBParameterCollection)null, out ds);
 				}
 				catch (System.Exception)
 				{ 

@@ -176,10 +176,10 @@ namespace Welririx.SolidWasteManagement
 						int nNextIndexNo = NullDefault.IntDefault;
 						int nNextSequenceNo = NullDefault.IntDefault;
 
-						result += objNewRtAddress.GetMaxIndexNo(ref nNextIndexNo);
+						result += objNewRtAddress.GetMaxIndexNo(out nNextIndexNo);
 						if (result.IsSuccess)
 						{
-							result += objNewRtAddress.GetMaxSequenceNumber(ref nNextSequenceNo);
+							result += objNewRtAddress.GetMaxSequenceNumber(out nNextSequenceNo);
 						}
 						
 						if (result.IsSuccess)

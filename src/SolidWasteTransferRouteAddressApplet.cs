@@ -170,7 +170,7 @@ namespace Welririx.SolidWasteManagement
 				
 				if (result.IsSuccess)
 				{
-					result += objAddress.AsString(ref sAddress);
+					result += objAddress.AsString(out sAddress);
 				}
 			}
 			
