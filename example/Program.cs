@@ -9,7 +9,7 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Page = Welririx.UI.Web.Controls.Page;
 
-namespace SolidWasteStart
+namespace RoutesConsole
 {
 	public static class Program
 	{

@@ -32,6 +32,8 @@ namespace Welririx.SolidWasteManagement
 		/// </summary>
 		private void InitializeComponent()
 		{
+			this.lblModifySeqNum.Text = "Modify Sequence Numbers";
+			this.lblTransferAddresses.Text = "Transfer Addresses";
 			this.Load += new System.EventHandler(this.Page_Load);
 		}
 		#endregion
