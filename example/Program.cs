@@ -44,7 +44,7 @@ namespace RoutesConsole
 					break;
 				case "set":
 					Report(session, applet == null || rest.Length < 1 ? "set <control> <value>"
-						: Failure(applet.SetControlValue(rest[0], line.Trim().Substring(line.Trim().IndexOf(rest[0]) + rest[0].Length).Trim())));
+						: Failure(applet.SetControlValue(rest[0], line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries).Skip(2).FirstOrDefault() ?? "")));
 					break;
 				case "node":
 					Tree tree = page != null && rest.Length == 2 ? Page.Find(page, rest[0]) as Tree : null;
@@ -121,7 +121,7 @@ namespace RoutesConsole
 				else if (control is DropDownBox)
 					text.AppendFormat("{0}{1} = \"{2}\"{3}\n", indent, control.ID, ((DropDownBox) control).SelectedValue, disabled);
 				else if (control is Welririx.UI.Web.Controls.Label && ((Welririx.UI.Web.Controls.Label) control).Text.Length > 0)
-					text.AppendFormat("{0}{1}: {2}\n", indent, control.ID, ((Welririx.UI.Web.Controls.Label) control).Text);
+					text.AppendFormat("{0}{1}: {2}{3}\n", indent, control.ID, ((Welririx.UI.Web.Controls.Label) control).Text, disabled);
 				else if (control is NavigationBar)
 					text.AppendFormat("{0}{1}: {2}\n", indent, control.ID, string.Join(", ",
 						((NavigationBar) control).DisabledButtons.Select(b => b.Key + (b.Value ? " disabled" : " enabled"))));

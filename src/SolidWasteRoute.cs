@@ -77,7 +77,13 @@ namespace Welririx.SolidWasteManagement
 			DBOperativeCollection select = new DBOperativeCollection();
 			select.Add(new IDOperativeByCommonID("SolidWasteManagement", "SolidWasteRoute.RouteKey"));
 
-			Result res = new SchemaLoader(Provider).GenerateSchemaByCommonID("SolidWasteManagement", "SolidWasteRoute", ref schema);
+			SchemaLoader loader = new SchemaLoader(Provider);
+			Result res = loader.GenerateSchemaByCommonID("SolidWasteManagement", "SolidWasteRoute", ref schema);
+			foreach (IDOperativeByCommonID join in joins)
+			{
+				if (res.IsSuccess)
+					res += loader.AddToSchemaByCommonID(join.Module, join.CommonID, ref schema);
+			}
 			if (res.IsSuccess)
 				res += source.Init(schema, Provider);
 			if (res.IsSuccess)

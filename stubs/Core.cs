@@ -1,13 +1,12 @@
 // Stand-in for the application server's framework (Welririx.Core): results, conversions,
 // the server's message strings and log, the signed-in user and the database provider.
 using System;
-using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
 
 namespace Welririx.Core
 {
-	public enum ResultSeverity { Success, Information, Warning, Error, Major }
+	public enum ResultSeverity { Success, Information, Error, Major }
 
 	public class Result
 	{
@@ -92,11 +91,8 @@ namespace Welririx.Core
 	public static class ServerApplication
 	{
 		public static LocalStrings Strings = new LocalStrings();
-		public static List<string> Log = new List<string>();
-
 		public static void LogEntry(string where, Result result)
 		{
-			Log.Add(where + ": " + result);
 			Console.Error.WriteLine("log " + where + ": " + result);
 		}
 	}
