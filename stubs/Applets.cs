@@ -224,11 +224,11 @@ namespace Welririx.UI.Web
 		public bool ValidatePageControls()
 		{
 			bool valid = true;
-			foreach (KeyValuePair<Control, PropertyInfo> binding in Session.Bindings(this, Page))
+			foreach (HostSession.Binding binding in Session.Bindings(this, Page))
 			{
 				int number;
-				EditBox box = binding.Key as EditBox;
-				if (box != null && box.Enabled && binding.Value.PropertyType == typeof(int) && !int.TryParse(box.Text, out number))
+				EditBox box = binding.Control as EditBox;
+				if (box != null && box.Enabled && binding.Property.PropertyType == typeof(int) && !int.TryParse(box.Text, out number))
 				{
 					Page.ValidationMessages[box.ID] = "Enter a number";
 					valid = false;

@@ -50,18 +50,24 @@ namespace Welririx.Core.Data
 	/// <summary>"Module.metadata": "Entity = table keycolumn", "Entity.Field = column [-> Module:Entity]".</summary>
 	internal static class CommonIds
 	{
-		static readonly Dictionary<string, string> s_Map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-		static readonly Dictionary<string, string> s_Names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		// Each entry, by module and common ID in any case: { the common ID as written, its definition }.
+		static readonly Dictionary<string, string[]> s_Map = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 		static readonly HashSet<string> s_Loaded = new HashSet<string>();
 
 		/// <summary>The common ID as the metadata writes it.</summary>
 		internal static string Name(string module, string id)
 		{
-			string name;
-			return Get(module, id) != null && s_Names.TryGetValue(module + ":" + id, out name) ? name : id;
+			string[] entry = Entry(module, id);
+			return entry != null ? entry[0] : id;
 		}
 
 		internal static string Get(string module, string id)
+		{
+			string[] entry = Entry(module, id);
+			return entry != null ? entry[1] : null;
+		}
+
+		static string[] Entry(string module, string id)
 		{
 			lock (s_Map)
 			{
@@ -72,14 +78,11 @@ namespace Welririx.Core.Data
 					{
 						int eq = line.IndexOf('=');
 						if (eq > 0 && !line.StartsWith("#"))
-						{
-							s_Map[module + ":" + line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-							s_Names[module + ":" + line.Substring(0, eq).Trim()] = line.Substring(0, eq).Trim();
-						}
+							s_Map[module + ":" + line.Substring(0, eq).Trim()] = new[] { line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim() };
 					}
 				}
-				string value;
-				return s_Map.TryGetValue(module + ":" + id, out value) ? value : null;
+				string[] entry;
+				return s_Map.TryGetValue(module + ":" + id, out entry) ? entry : null;
 			}
 		}
 	}
@@ -90,14 +93,13 @@ namespace Welririx.Core.Data
 		readonly StringBuilder m_From = new StringBuilder();
 		readonly Dictionary<string, string> m_Aliases = new Dictionary<string, string>();
 		readonly DBParameterCollection m_Params = new DBParameterCollection();
-		string m_RootModule, m_RootEntity;
+		string m_RootEntity;
 
 		internal Result SetRoot(string module, string entity)
 		{
 			string table = CommonIds.Get(module, entity);
 			if (table == null)
 				return new Result(this, 1, ResultSeverity.Error, "Unknown common ID " + module + ":" + entity);
-			m_RootModule = module;
 			m_RootEntity = entity;
 			m_Aliases[module + ":" + entity] = "t0";
 			m_From.Append(table.Split(' ')[0]).Append(" t0");
@@ -231,7 +233,6 @@ namespace Welririx.Core.Data
 
 		public Result Select(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, out DataSet data)
 		{
-			data = null;
 			SqlQuery query = new SqlQuery();
 			Result result = query.SetRoot(m_Schema.Module, m_Schema.Entity);
 			foreach (string[] join in m_Schema.Joins)
@@ -242,11 +243,7 @@ namespace Welririx.Core.Data
 				using (DbConnection connection = m_Provider.Open())
 					result += query.Select(select, where, order, connection, out table);
 			}
-			if (table != null)
-			{
-				data = new DataSet();
-				data.Tables.Add(table);
-			}
+			data = DataServices.AsDataSet(table);
 			return result;
 		}
 	}
@@ -255,17 +252,21 @@ namespace Welririx.Core.Data
 	{
 		public static Result ExecSQL(DataProvider provider, string sql, DBParameterCollection parameters, out DataSet data)
 		{
-			data = null;
 			DataTable table;
 			Result result;
 			using (DbConnection connection = provider.Open())
 				result = Run(connection, null, sql, parameters, out table);
-			if (table != null)
-			{
-				data = new DataSet();
-				data.Tables.Add(table);
-			}
+			data = AsDataSet(table);
 			return result;
+		}
+
+		internal static DataSet AsDataSet(DataTable table)
+		{
+			if (table == null)
+				return null;
+			DataSet data = new DataSet();
+			data.Tables.Add(table);
+			return data;
 		}
 
 		/// <summary>Runs one statement; a query that returns no rows gives NoDataFound.</summary>

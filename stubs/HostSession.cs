@@ -24,16 +24,22 @@ namespace Welririx.UI.Web
 
 		public VisualApplet Active { get { return Stack.LastOrDefault(); } }
 
+		static Type[] s_Types;
+
+		/// <summary>A type of the server's or the modules' assemblies (Welririx.*.dll), by full or short name.</summary>
 		public static Type FindType(string name)
 		{
-			foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "Welririx.*.dll"))
+			if (s_Types == null)
 			{
-				if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == Path.GetFileNameWithoutExtension(dll)))
-					Assembly.LoadFrom(dll);
+				foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "Welririx.*.dll"))
+				{
+					if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == Path.GetFileNameWithoutExtension(dll)))
+						Assembly.LoadFrom(dll);
+				}
+				s_Types = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("Welririx"))
+					.SelectMany(a => a.GetTypes()).ToArray();
 			}
-			Type[] types = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("Welririx"))
-				.SelectMany(a => a.GetTypes()).ToArray();
-			return types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
+			return s_Types.FirstOrDefault(t => t.FullName == name) ?? s_Types.FirstOrDefault(t => t.Name == name);
 		}
 
 		/// <summary>Opens an applet by type name with InitView's arguments (typed text is converted).</summary>
@@ -194,19 +200,27 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		/// <summary>Controls whose ID less its prefix (eb, cb, dd) names a string, int or bool property of a component.</summary>
-		internal List<KeyValuePair<Control, PropertyInfo>> Bindings(VisualApplet applet, Control root)
+		internal class Binding
 		{
-			List<KeyValuePair<Control, PropertyInfo>> bindings = new List<KeyValuePair<Control, PropertyInfo>>();
+			public Control Control;
+			public object Component;
+			public PropertyInfo Property;
+		}
+
+		/// <summary>Controls whose ID less its prefix (eb, cb, dd) names a string, int or bool property of a component.</summary>
+		internal List<Binding> Bindings(VisualApplet applet, Control root)
+		{
+			List<Binding> bindings = new List<Binding>();
 			foreach (Control control in root.Controls)
 			{
 				if ((control is EditBox || control is CheckBox || control is DropDownBox) && control.ID.Length > 2)
 				{
-					PropertyInfo property = applet.CompList.Items.Select(i => i.Value.GetType().GetProperty(control.ID.Substring(2),
-						BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase))
-						.FirstOrDefault(p => p != null && p.CanWrite && (p.PropertyType == typeof(string) || p.PropertyType == typeof(int) || p.PropertyType == typeof(bool)));
-					if (property != null)
-						bindings.Add(new KeyValuePair<Control, PropertyInfo>(control, property));
+					Binding binding = applet.CompList.Items.Select(i => new Binding { Control = control, Component = i.Value,
+						Property = i.Value.GetType().GetProperty(control.ID.Substring(2), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) })
+						.FirstOrDefault(b => b.Property != null && b.Property.CanWrite && (b.Property.PropertyType == typeof(string)
+							|| b.Property.PropertyType == typeof(int) || b.Property.PropertyType == typeof(bool)));
+					if (binding != null)
+						bindings.Add(binding);
 				}
 				bindings.AddRange(Bindings(applet, control));
 			}
@@ -216,16 +230,16 @@ namespace Welririx.UI.Web
 		/// <summary>show: components' values into the controls (and collections into their grids); else enabled controls' values into the components.</summary>
 		internal void Bind(VisualApplet applet, Control root, bool show)
 		{
-			foreach (KeyValuePair<Control, PropertyInfo> binding in Bindings(applet, root))
+			foreach (Binding binding in Bindings(applet, root))
 			{
-				object component = applet.CompList.Items.Select(i => i.Value).First(c => binding.Value.DeclaringType.IsInstanceOfType(c));
+				Type type = binding.Property.PropertyType;
 				if (show)
-					SetValue(applet, binding.Key, binding.Value.GetValue(component));
-				else if (((System.Web.UI.WebControls.WebControl) binding.Key).Enabled)
+					SetValue(applet, binding.Control, binding.Property.GetValue(binding.Component));
+				else if (((System.Web.UI.WebControls.WebControl) binding.Control).Enabled)
 				{
-					object value = GetValue(binding.Key);
-					binding.Value.SetValue(component, binding.Value.PropertyType == typeof(int) ? Converter.CastToInt(value)
-						: binding.Value.PropertyType == typeof(bool) ? Convert.ToBoolean(value) : (object) Converter.CastToString(value));
+					object value = GetValue(binding.Control);
+					binding.Property.SetValue(binding.Component, type == typeof(int) ? Converter.CastToInt(value)
+						: type == typeof(bool) ? Convert.ToBoolean(value) : (object) Converter.CastToString(value));
 				}
 			}
 			if (show)

@@ -47,9 +47,9 @@ namespace Welririx.Search
 			where.AddRange((DBOperativeCollection) GetStateValue(m_STATE_Filters));
 			foreach (Control control in HostSession.All(Page))
 			{
-				string field = entity + "." + control.ID.Substring(2);
-				if (control.ID.Length <= 2 || CommonIds.Get(module, field) == null)
+				if (control.ID == null || control.ID.Length <= 2 || CommonIds.Get(module, entity + "." + control.ID.Substring(2)) == null)
 					continue;
+				string field = entity + "." + control.ID.Substring(2);
 				if (control is GridColumn)
 					select.Add(new IDOperativeByCommonID(module, field));
 				else if (control is EditBox && ((EditBox) control).Text.Length > 0)
