@@ -832,8 +832,9 @@ namespace Welririx.SolidWasteManagement
 				{
 					oResult	+= DataServices.ExecSQL(this.CurrentUser.GetProvider(), strSql, null, out ds);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					oResult	+= new Result(this, ResultCodesApplet.LoadError, ResultSeverity.Error, ex.Message);
 				}
 			}
 			

@@ -320,20 +320,23 @@ namespace Welririx.SolidWasteManagement
 					"RouteAddress componenet is null in OnDeleteAddress");
 			}
 
-			// This loop runs even when the grid value or the component was null, because only the
-			// result is checked inside the loop, not the references.
-			foreach (int deletedKey in gridAddresses.DeletedKeys)
+			// The loop is skipped when the grid value is null; a null component stops it at the
+			// result check.
+			if (gridAddresses != null)
 			{
-				if (!res.IsSuccess)
-					break;
-
-				res += collRouteAddr.Clear();
-				collRouteAddr.RouteAddressKey = deletedKey;
-				res += collRouteAddr.LoadByKey();
-
-				if (res.IsSuccess && !res.IsNoDataFound)
+				foreach (int deletedKey in gridAddresses.DeletedKeys)
 				{
-					res += collRouteAddr.DeleteRouteAddress();
+					if (!res.IsSuccess)
+						break;
+
+					res += collRouteAddr.Clear();
+					collRouteAddr.RouteAddressKey = deletedKey;
+					res += collRouteAddr.LoadByKey();
+
+					if (res.IsSuccess && !res.IsNoDataFound)
+					{
+						res += collRouteAddr.DeleteRouteAddress();
+					}
 				}
 			}
 
@@ -717,8 +720,8 @@ namespace Welririx.SolidWasteManagement
 		}
 
 		/// <summary>
-		/// Returns ds as null when the key is 0 or less. Exceptions from the query are swallowed,
-		/// so the caller sees success with a null data set.
+		/// Returns ds as null when the key is 0 or less. An exception from the query is returned as
+		/// a load error.
 		/// </summary>
 		public Result GetAddressRouteDataSet(int iRouteKey, out DataSet ds)
 		{
@@ -737,8 +740,9 @@ namespace Welririx.SolidWasteManagement
 					res += DataServices.ExecSQL(CurrentUser.GetProvider(), sSQL, 
 						(DBParameterCollection)null, out ds);
 				}
-				catch (System.Exception)
+				catch (System.Exception ex)
 				{ 
+					res += new Result(this, ResultCodesApplet.LoadError, ResultSeverity.Error, ex.Message);
 				}
 		   }
 			return res;

@@ -91,7 +91,7 @@ namespace Welririx.SolidWasteManagement
 		public Result OnSelectRouteIdPopup()
 		{
 			Result result = Result.Success;
-			string sCurrRouteId = this.GetControlValue("ebRouteId").ToString();
+			string sCurrRouteId = System.Convert.ToString(this.GetControlValue("ebRouteId"));
 			result += CallChildApplet("Welririx.SolidWasteManagement.SolidWasteRouteIdPopupApplet", new EventDelegate(OnRouteIdPopupClose), sCurrRouteId);
 	
 			return result;

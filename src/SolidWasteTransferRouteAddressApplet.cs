@@ -210,23 +210,22 @@ namespace Welririx.SolidWasteManagement
 				//Set the first label with address and route info in it
 				StringBuilder sb = new StringBuilder();
 				sb.Append("Address ");
-				// The address is placed inside HTML markup as it is, so the label renders it as
-				// HTML.
+				// The address and route IDs are encoded, as the label renders its text as HTML.
 				sb.Append("<font color=\"red\"><b>");
-				sb.Append(sAddress);
+				sb.Append(System.Web.HttpUtility.HtmlEncode(sAddress));
 				sb.Append("</b></font>");
 
 				sb.Append(" is currently a member of ");
-				sb.Append(sExistingRouteId);
+				sb.Append(System.Web.HttpUtility.HtmlEncode(sExistingRouteId));
 				sb.Append(".");
 
 				lblMeterExists.Text = sb.ToString();
 
 				StringBuilder sb2 = new StringBuilder();
 				sb2.Append("Transfer this address from ");
-				sb2.Append(sExistingRouteId);
+				sb2.Append(System.Web.HttpUtility.HtmlEncode(sExistingRouteId));
 				sb2.Append(" to ");
-				sb2.Append(sNewRouteId);
+				sb2.Append(System.Web.HttpUtility.HtmlEncode(sNewRouteId));
 				sb2.Append(".");
 
 				lblTransferMeter.Text = sb2.ToString();

@@ -67,6 +67,24 @@ namespace Welririx.SolidWasteManagement.Tests
 		}
 
 		[Fact]
+		public void TransferPromptShowsMarkupInAddressAndRouteIdAsText()
+		{
+			int address = (int) Sql("insert into property.address (streetnumber, streetname, area) values ('9', '<i>Lane', 'MARKUP') returning addrkey");
+			try
+			{
+				OnRoute(Route("<b>A"), address, 1, 1);
+				Route("B");
+				string page = Type("open SolidWasteAddressSearchApplet B 2", "set ebArea MARKUP", "OnClickSearch", "select gridAddr " + address, "OnClickAppendToRoute");
+				Assert.Contains("lblMeterExists: Address <font color=\"red\"><b>9 &lt;i&gt;Lane</b></font> is currently a member of &lt;b&gt;A.", page);
+				Assert.Contains("lblTransferMeter: Transfer this address from &lt;b&gt;A to B.", page);
+			}
+			finally
+			{
+				Sql("delete from property.address where addrkey = " + address);
+			}
+		}
+
+		[Fact]
 		public void StopEndsTheAppendAndLeavesTheRestUnprocessed()
 		{
 			int a = Route("A");

@@ -45,6 +45,8 @@ namespace Welririx.SolidWasteManagement.Tests
 			string page = Type("open SolidWasteRouteApplet 1", "delete gridAddresses 1 3", "OnDeleteAddress");
 			Assert.Contains("gridAddresses: 1 row(s)", page);
 			Assert.Equal("2:2:2", Addresses(route));
+			((Welririx.UI.Web.Controls.Grid) Session.Active.FindControl("gridAddresses")).State = null;
+			Assert.Equal("Grid control value is null in OnDeleteAddress", ((SolidWasteRouteApplet) Session.Active).OnDeleteAddress().Message);
 		}
 
 		[Fact]
