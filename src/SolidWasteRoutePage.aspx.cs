@@ -1,0 +1,62 @@
+namespace Welririx.SolidWasteManagement
+{
+    using System;
+
+    public class SolidWasteRoutePage : Welririx.UI.Web.Controls.Page
+    {
+        protected Welririx.UI.Web.Controls.EditBox ebRouteTime;
+        protected Welririx.UI.Web.Controls.EditBox ebDescription;
+        protected Welririx.UI.Web.Controls.EditBox ebRouteId;
+        protected Welririx.UI.Web.Controls.Button button1;
+        protected Welririx.UI.Web.Controls.GroupArea gaRouteFields;
+        protected Welririx.UI.Web.Controls.GridColumn colRouteAddressesKey;
+        protected Welririx.UI.Web.Controls.GridColumn colIndexNum;
+        protected Welririx.UI.Web.Controls.GridColumn colAddress;
+        protected Welririx.UI.Web.Controls.GridColumn colPosition;
+        protected Welririx.UI.Web.Controls.GridColumn colFieldCode;
+        protected Welririx.UI.Web.Controls.GridColumn colComments;
+        protected Welririx.UI.Web.Controls.GridColumn colSeqNumber;
+        protected Welririx.UI.Web.Controls.GridColumn colMeter;
+        protected Welririx.UI.Web.Controls.GridColumn colRegister;
+        protected Welririx.UI.Web.Controls.UserControlContainer uccRouteGrid;
+        protected Welririx.UI.Web.Controls.Label lblModify;
+        protected Welririx.UI.Web.Controls.UserControlContainer uccShowHideLabels;
+        protected Welririx.UI.Web.Controls.CheckBox cbSunday;
+        protected Welririx.UI.Web.Controls.CheckBox cbMonday;
+        protected Welririx.UI.Web.Controls.CheckBox cbTuesday;
+        protected Welririx.UI.Web.Controls.CheckBox cbWednesday;
+        protected Welririx.UI.Web.Controls.CheckBox cbThursday;
+        protected Welririx.UI.Web.Controls.CheckBox cbFriday;
+        protected Welririx.UI.Web.Controls.CheckBox cbSaturday;
+        protected Welririx.UI.Web.Controls.NavigationBar navBar;
+
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+            // Set the header title
+            HeaderTitle = "Solid Waste Route";
+        }
+
+        #region Web Form Designer generated code
+
+        override protected void OnInit(EventArgs e)
+        {
+            //
+            // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+            //
+            InitializeComponent();
+            // InitializeComponent runs before base.OnInit so the Load handler is attached before
+            // the page's load stage.
+            base.OnInit(e);
+        }
+		
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+    }
+}
