@@ -69,9 +69,8 @@ namespace Welririx.SolidWasteManagement
 		public override Result InitView()
 		{
 			Result oResult;
-			string strPageUrl = this.PageUrl;
 
-			oResult = this.SetViewPage(strPageUrl);
+			oResult = this.SetViewPage(this.PageUrl);
 
 			return oResult;
 		}
@@ -112,7 +111,7 @@ namespace Welririx.SolidWasteManagement
 			TreeSelectionState oTreeStorage = GetControlValue("trRoutes") as TreeSelectionState;
 
 			if (oTreeStorage != null){
-				string m_strParentNodeId = oTreeStorage.ActionNodeId;
+				string strParentNodeId = oTreeStorage.ActionNodeId;
 				ISolidWasteRouteCollection oSolidWasteRouteColl = this.CompList.GetByID(m_RouteCollection) as ISolidWasteRouteCollection;
 				if (oSolidWasteRouteColl != null)
 				{
@@ -125,7 +124,7 @@ namespace Welririx.SolidWasteManagement
 
 				// Only runs when the collection exists, since a null component already set the
 				// result to failure.
-				if (oResult.IsSuccess && m_strParentNodeId.Equals(m_RootNodeID))
+				if (oResult.IsSuccess && strParentNodeId.Equals(m_RootNodeID))
 				{
 					// display route information 
 					oSolidWasteRouteColl.SetOrderBy("RouteID", OrderByDirection.Ascending);
@@ -140,11 +139,11 @@ namespace Welririx.SolidWasteManagement
 						oResult += this.Page.AddCommand(new CmdSetInternalButtonDisabled("navBar", "nbSave", true));
 					}
 				}
-				else if (oResult.IsSuccess && m_strParentNodeId.StartsWith(m_RouteNodeIDPrefix))
+				else if (oResult.IsSuccess && strParentNodeId.StartsWith(m_RouteNodeIDPrefix))
 				{
 					// The route key is the text after the first underscore of the node ID, e.g.
 					// "Route_42" gives 42.
-					int iRouteKey = Converter.CastToInt(m_strParentNodeId.Substring(m_strParentNodeId.IndexOf("_") + 1));
+					int iRouteKey = Converter.CastToInt(strParentNodeId.Substring(strParentNodeId.IndexOf("_") + 1));
 
 					ISolidWasteRoute oSolidWasteRoute = this.CompList.GetByID(m_Route) as ISolidWasteRoute;
 					if (oSolidWasteRoute != null)
@@ -195,10 +194,10 @@ namespace Welririx.SolidWasteManagement
 			TreeSelectionState oTreeStorage = GetControlValue("trRoutes") as TreeSelectionState;
 
 			if (oTreeStorage != null){
-				string m_strParentNodeId = oTreeStorage.ActionNodeId;
-				if (m_strParentNodeId.Equals(m_RootNodeID))
+				string strParentNodeId = oTreeStorage.ActionNodeId;
+				if (strParentNodeId.Equals(m_RootNodeID))
 				{
-					oResult += AddRouteNodes(m_strParentNodeId);
+					oResult += AddRouteNodes(strParentNodeId);
 				}
 			}
 			return oResult;
@@ -384,7 +383,7 @@ namespace Welririx.SolidWasteManagement
 
 				if (oResult.IsSuccess)
 				{
-					oResult += LoadMeterPositionsGrid();
+					oResult += LoadAddressesGrid();
 
 				}
 			}
@@ -476,7 +475,7 @@ namespace Welririx.SolidWasteManagement
 			// other close handlers.
 			if (arrInfo != null && arrInfo.Length > 0 && arrInfo[0].Equals("Refresh"))
 			{
-				oResult += LoadMeterPositionsGrid();
+				oResult += LoadAddressesGrid();
 			}
 
 			return oResult;
@@ -526,7 +525,7 @@ namespace Welririx.SolidWasteManagement
 
 			if (oResult.IsSuccess)
 			{
-				oResult += LoadMeterPositionsGrid();
+				oResult += LoadAddressesGrid();
 			}
 			else if (oResult.Code == 2018)
 			{
@@ -551,7 +550,7 @@ namespace Welririx.SolidWasteManagement
 			}
 			if (oResult.IsSuccess)
 			{
-				oResult					+= LoadMeterPositionsGrid();
+				oResult					+= LoadAddressesGrid();
 			}
 
 			return oResult;
@@ -561,7 +560,7 @@ namespace Welririx.SolidWasteManagement
 		{
 			Result oResult = Result.Success;
 
-			oResult += LoadMeterPositionsGrid();
+			oResult += LoadAddressesGrid();
 
 			return oResult;
 		}
@@ -590,7 +589,7 @@ namespace Welririx.SolidWasteManagement
 
 			if (arrInfo != null && arrInfo.Length > 0 && arrInfo[0].ToString().Equals("Refresh"))
 			{
-				oResult += LoadMeterPositionsGrid();
+				oResult += LoadAddressesGrid();
 			}
 			return oResult;
 		}
@@ -615,7 +614,7 @@ namespace Welririx.SolidWasteManagement
 					if (oGridState.SelectedRows.Count > 0)
 					{
 						oResult	+= CallChildApplet("Welririx.SolidWasteManagement.SolidWasteTransferAddressesApplet",
-							new EventDelegate(OnTrasferAddressesPopupClose), oRoute.RouteID, oGridState);
+							new EventDelegate(OnTransferAddressesPopupClose), oRoute.RouteID, oGridState);
 					}
 					else
 					{
@@ -628,13 +627,13 @@ namespace Welririx.SolidWasteManagement
 			return oResult;
 		}
 
-		public Result OnTrasferAddressesPopupClose(params object[] arrInfo)
+		public Result OnTransferAddressesPopupClose(params object[] arrInfo)
 		{
 			Result oResult = Result.Success;
 
 			if (arrInfo != null && arrInfo.Length > 0 && arrInfo[0].ToString().Equals("Refresh"))
 			{
-				oResult += LoadMeterPositionsGrid();
+				oResult += LoadAddressesGrid();
 			}
 
 			return oResult;
@@ -644,9 +643,9 @@ namespace Welririx.SolidWasteManagement
 		{
 			Result oResult = Result.Success;
 
-			if (oResult.IsSuccess && oResult.IsSuccess)
+			if (oResult.IsSuccess)
 			{
-				oResult += LoadMeterPositionsGrid();
+				oResult += LoadAddressesGrid();
 			}
 
 			// Set even when the grid reload failed, so the tree refresh flag is raised on every
@@ -688,7 +687,7 @@ namespace Welririx.SolidWasteManagement
 			return oResult;
 		}
 
-		private Result LoadMeterPositionsGrid()
+		private Result LoadAddressesGrid()
 		{
 			Result oResult								= Result.Success;
 
@@ -823,7 +822,7 @@ namespace Welririx.SolidWasteManagement
 			// must handle a null data set.
 			if (iRouteKey > 0)
 			{
-				// Columns are read by position in LoadMeterPositionsGrid (0 key, 1 index, 2
+				// Columns are read by position in LoadAddressesGrid (0 key, 1 index, 2
 				// sequence, 3 address key, 4 comments), so this select list's order must not
 				// change.
 				strSql		= "select A.RTADDRKEY, A.INDEXNO, A.SEQNO, A.ADDRKEY, A.COMMENTS from solidwastemanagement.SWRTADDR A where routekey =" + iRouteKey;

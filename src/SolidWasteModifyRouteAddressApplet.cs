@@ -12,8 +12,8 @@ namespace Welririx.SolidWasteManagement
         private const string m_RouteAddresses = "SolidWasteRouteAddress";
         private const string m_ADDVIEWCOMMENTSLabel = "lblAddViewComments";
         private const string m_COMMENTSUserContainer = "uccComments";
-        private const string m_WATER_METER_BILLING_BLANKPage = "SolidWasteBlank.ascx";
-        private const string m_WATER_METER_BILLING_COMMENTSPage = "SolidWasteComments.ascx";
+        private const string m_BLANKPage = "SolidWasteBlank.ascx";
+        private const string m_COMMENTSPage = "SolidWasteComments.ascx";
 
         protected override string PageUrl
         {
@@ -60,16 +60,16 @@ namespace Welririx.SolidWasteManagement
         protected override Result InitialLoad()
         {
             Result ieResult = base.InitialLoad();
-            ISolidWasteRouteAddress bWaterBillingHeader = (ISolidWasteRouteAddress) CompList.GetByID(m_RouteAddresses);
+            ISolidWasteRouteAddress bcRouteAddress = (ISolidWasteRouteAddress) CompList.GetByID(m_RouteAddresses);
 
             // A failed base load is reported with the same null-component error even when the
             // component exists.
-            if (ieResult.IsSuccess && bWaterBillingHeader != null)
+            if (ieResult.IsSuccess && bcRouteAddress != null)
             {
                 // If the stored key is missing or not numeric, the loaded key depends on how
                 // Converter.CastToInt handles that value.
-                bWaterBillingHeader.RouteAddressKey = Converter.CastToInt(GetStateValue(m_STATE_RouteAddrKey));
-                ieResult += bWaterBillingHeader.LoadByKey();
+                bcRouteAddress.RouteAddressKey = Converter.CastToInt(GetStateValue(m_STATE_RouteAddrKey));
+                ieResult += bcRouteAddress.LoadByKey();
 
                 if (ieResult.IsSuccess)
                 {
@@ -141,12 +141,12 @@ namespace Welririx.SolidWasteManagement
             if (sControlValue.Equals("Hide Comments"))
             {
                 ieResult += SetControlValueContaining(m_ADDVIEWCOMMENTSLabel, "Update Comments");
-                ieResult += SwapView(m_COMMENTSUserContainer, PagePath + "/" + m_WATER_METER_BILLING_BLANKPage);
+                ieResult += SwapView(m_COMMENTSUserContainer, PagePath + "/" + m_BLANKPage);
             }
             else
             {
                 ieResult += SetControlValueContaining(m_ADDVIEWCOMMENTSLabel, "Hide Comments");
-                ieResult += SwapView(m_COMMENTSUserContainer, PagePath + "/" + m_WATER_METER_BILLING_COMMENTSPage);
+                ieResult += SwapView(m_COMMENTSUserContainer, PagePath + "/" + m_COMMENTSPage);
             }
 
             return (ieResult);

@@ -31,7 +31,7 @@ namespace Welririx.SolidWasteManagement
 		#endregion //- Component Names
 
 		#region State names
-		private const string m_STATE_WaterMeterBillingRouteTask  = "WaterMeterBillingRouteTask";
+		private const string m_STATE_SolidWasteRouteTask = "WaterMeterBillingRouteTask";
 		private const string m_STATE_RouteAddrTask = "WaterMeterBillingRouteAddressTask";
 		private const string m_STATE_RefreshTree = "RefreshTree";
 		#endregion //- State names
@@ -70,7 +70,7 @@ namespace Welririx.SolidWasteManagement
 		{
 			base.CleanUpStateSettings();
 			
-			ClearStateValue(m_STATE_WaterMeterBillingRouteTask);
+			ClearStateValue(m_STATE_SolidWasteRouteTask);
 			ClearStateValue(m_STATE_RouteAddrTask);
 			ClearStateValue(m_STATE_RefreshTree);
 		}
@@ -102,7 +102,7 @@ namespace Welririx.SolidWasteManagement
 				res += OpenModalWindow(PageUrl, 1100, 836, "Solid Waste Route");
 			}
 
-			SaveStateValue(m_STATE_WaterMeterBillingRouteTask, SolidWasteRouteTask.Modify);
+			SaveStateValue(m_STATE_SolidWasteRouteTask, SolidWasteRouteTask.Modify);
 
 			return res;
 		}
@@ -134,7 +134,7 @@ namespace Welririx.SolidWasteManagement
 				res += SetViewPage(PageUrl);
 			}
 
-			SaveStateValue(m_STATE_WaterMeterBillingRouteTask, rTask);
+			SaveStateValue(m_STATE_SolidWasteRouteTask, rTask);
 
 			return res;
 		}
@@ -147,7 +147,7 @@ namespace Welririx.SolidWasteManagement
 			{
 				// Only Modify locks the route fields and fills the address grid; a new route has
 				// no key yet, so there are no addresses to show.
-				SolidWasteRouteTask rTask = (SolidWasteRouteTask) GetStateValue(m_STATE_WaterMeterBillingRouteTask);
+				SolidWasteRouteTask rTask = (SolidWasteRouteTask) GetStateValue(m_STATE_SolidWasteRouteTask);
 
 				if (rTask == SolidWasteRouteTask.Modify)
 				{
@@ -177,7 +177,7 @@ namespace Welririx.SolidWasteManagement
 			Result res = Result.Success;
 
 			ISolidWasteRoute route = (ISolidWasteRoute) CompList.GetByID(m_Route);
-			SolidWasteRouteTask rTask = (SolidWasteRouteTask) GetStateValue(m_STATE_WaterMeterBillingRouteTask);
+			SolidWasteRouteTask rTask = (SolidWasteRouteTask) GetStateValue(m_STATE_SolidWasteRouteTask);
 
 			if (route != null)
 			{
@@ -193,7 +193,7 @@ namespace Welririx.SolidWasteManagement
 				if (res.IsSuccess)
 				{
 					IsClean = true;
-					SaveStateValue(m_STATE_WaterMeterBillingRouteTask, SolidWasteRouteTask.Modify);
+					SaveStateValue(m_STATE_SolidWasteRouteTask, SolidWasteRouteTask.Modify);
 
 					res += OnSaveRoute();
 
@@ -249,7 +249,7 @@ namespace Welririx.SolidWasteManagement
 			if (route != null)
 			{
 				res += CallChildApplet("Welririx.SolidWasteManagement.SolidWasteAddressSearchApplet",
-					new EventDelegate(OnMeterPositionSearchPopupClose), route.RouteID, route.RouteKey);
+					new EventDelegate(OnAddressSearchPopupClose), route.RouteID, route.RouteKey);
 			}
 			else
 			{
@@ -312,9 +312,9 @@ namespace Welririx.SolidWasteManagement
 					"Grid control value is null in OnDeleteAddress");
 			}
 
-			ISolidWasteRouteAddress collRouteAddr = (ISolidWasteRouteAddress) 
+			ISolidWasteRouteAddress routeAddr = (ISolidWasteRouteAddress) 
 				NewComponent("Welririx.SolidWasteManagement.SolidWasteRouteAddress", CurrentUser);
-			if (collRouteAddr == null)
+			if (routeAddr == null)
 			{
 				res +=	new Result (this, ResultCodesApplet.ComponentIsNull, ResultSeverity.Error,
 					"RouteAddress componenet is null in OnDeleteAddress");
@@ -329,13 +329,13 @@ namespace Welririx.SolidWasteManagement
 					if (!res.IsSuccess)
 						break;
 
-					res += collRouteAddr.Clear();
-					collRouteAddr.RouteAddressKey = deletedKey;
-					res += collRouteAddr.LoadByKey();
+					res += routeAddr.Clear();
+					routeAddr.RouteAddressKey = deletedKey;
+					res += routeAddr.LoadByKey();
 
 					if (res.IsSuccess && !res.IsNoDataFound)
 					{
-						res += collRouteAddr.DeleteRouteAddress();
+						res += routeAddr.DeleteRouteAddress();
 					}
 				}
 			}
@@ -375,7 +375,7 @@ namespace Welririx.SolidWasteManagement
 			return res;
 		}
 
-		public Result OnMeterPositionSearchPopupClose(params object[] arrGridInfo)
+		public Result OnAddressSearchPopupClose(params object[] arrGridInfo)
 		{
 			Result res = Result.Success;
 
@@ -465,7 +465,7 @@ namespace Welririx.SolidWasteManagement
 					if (gridAddresses.SelectedRows.Count > 0)
 					{
 						res += CallChildApplet("Welririx.SolidWasteManagement.SolidWasteTransferAddressesApplet", new 
-						EventDelegate(OnTrasferAddressesPopupClose), route.RouteID, gridAddresses);
+						EventDelegate(OnTransferAddressesPopupClose), route.RouteID, gridAddresses);
 					}
 					else
 					{
@@ -477,7 +477,7 @@ namespace Welririx.SolidWasteManagement
 			return res;
 		}	
 	
-		public Result OnTrasferAddressesPopupClose(params object[] arrInfo)
+		public Result OnTransferAddressesPopupClose(params object[] arrInfo)
 		{
 			Result res = Result.Success;
 
@@ -671,12 +671,12 @@ namespace Welririx.SolidWasteManagement
 						// is filled directly.
 						if (objGridVal != null)
 						{
-							GridState gridWBAddress = (GridState)objGridVal;
+							GridState gridState = (GridState)objGridVal;
 
-							res += gridWBAddress.ClearData();
+							res += gridState.ClearData();
 							
 							if (res.IsSuccess)
-								res += gridWBAddress.AddData(dtAddress, false);
+								res += gridState.AddData(dtAddress, false);
 						}
 						else
 						{
@@ -738,7 +738,7 @@ namespace Welririx.SolidWasteManagement
 			    try
 				{
 					res += DataServices.ExecSQL(CurrentUser.GetProvider(), sSQL, 
-						(DBParameterCollection)null, out ds);
+						null, out ds);
 				}
 				catch (System.Exception ex)
 				{ 
@@ -750,14 +750,13 @@ namespace Welririx.SolidWasteManagement
 
 		/// <summary>
 		/// Writes each grid row's current index back through one collection update, so all indexes
-		/// are saved together or the update reports failure. Column 0 holds the route-address key,
-		/// even though the variable is named iRouteKey.
+		/// are saved together or the update reports failure. Column 0 holds the route-address key.
 		/// </summary>
 		private Result SaveGridIndices()
 		{
 			Result res = Result.Success;
 
-			int iRouteKey	= 0;
+			int iRouteAddrKey	= 0;
 			int iIndexNum	= 0;
 
 			ISolidWasteRouteAddressCollection collRouteAddr = (ISolidWasteRouteAddressCollection) 
@@ -775,14 +774,14 @@ namespace Welririx.SolidWasteManagement
 						if (!res.IsSuccess)
 							break;
 
-						iRouteKey	= Converter.CastToInt(row[0]);
+						iRouteAddrKey	= Converter.CastToInt(row[0]);
 						iIndexNum	= Converter.CastToInt(row[1]);
 
 						ISolidWasteRouteAddress routeAddr = (ISolidWasteRouteAddress) 
 							NewComponent("Welririx.SolidWasteManagement.SolidWasteRouteAddress", CurrentUser);
 						if (routeAddr != null)
 						{
-							routeAddr.RouteAddressKey = iRouteKey;
+							routeAddr.RouteAddressKey = iRouteAddrKey;
 							res += routeAddr.LoadByKey();
 
 							if (res.IsSuccess)

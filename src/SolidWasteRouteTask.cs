@@ -14,7 +14,7 @@ using Welririx.Config;
 namespace Welririx.SolidWasteManagement
 {
     /// <summary>
-    /// Mode values, Create = 1 and Modify = 2, for route work. Nothing in these files uses them.
+    /// Mode of the route window: Create = 1 makes a new route, Modify = 2 edits one.
     /// </summary>
     public enum SolidWasteRouteTask			{Create = 1, Modify = 2}
 
