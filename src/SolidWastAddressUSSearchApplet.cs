@@ -46,7 +46,7 @@ namespace Welririx.SolidWasteManagement
 
 		/// <summary>
 		/// Result codes this applet raises. ComponentIsNullFromCompList and LoadError are not
-		/// raised in the code shown.
+		/// raised here.
 		/// </summary>
 		public struct ResultCodesApplet
 		{
@@ -172,11 +172,11 @@ namespace Welririx.SolidWasteManagement
 
             int iIndex = Converter.CastToInt(GetStateValue(m_STATE_AL_Index));
             ArrayList arrlstAddressKey = (ArrayList)(GetStateValue(m_STATE_AL_AddrKey));
-            ArrayList arrlstExistingAddressKey = (ArrayList)(GetStateValue(m_STATE_AL_ExistRouteAddrKey));
+            ArrayList arrlstExistRouteAddrKey = (ArrayList)(GetStateValue(m_STATE_AL_ExistRouteAddrKey));
             // Assumes the work lists are still in state and the index is within range. Both casts
             // throw if the state was cleared.
             int iAddrKey = Converter.CastToInt(arrlstAddressKey[iIndex]);
-            int iExistRAKey = Converter.CastToInt(arrlstExistingAddressKey[iIndex]);
+            int iExistRAKey = Converter.CastToInt(arrlstExistRouteAddrKey[iIndex]);
             if (task == SolidWasteRouteAddressTask.Skip)
             {
                 // The index is advanced and saved before resuming, so InitiateAddUpdate continues
@@ -195,7 +195,7 @@ namespace Welririx.SolidWasteManagement
                 // Stop sets the index to the list count, so InitiateAddUpdate's loop ends at once
                 // and leaves the remaining entries unprocessed.
                 SaveStateValue(m_STATE_AL_Index, 
-                    arrlstExistingAddressKey.Count);
+                    arrlstExistRouteAddrKey.Count);
             }
             if (actionStatus.IsSuccess)
             {
@@ -267,10 +267,9 @@ namespace Welririx.SolidWasteManagement
                 actionStatus += dataSource.Select(attributes, conditions, out dsAttributes);
             if (actionStatus.IsSuccess && dsAttributes != null && dsAttributes.Tables.Count > 0 && dsAttributes.Tables[0].Rows.Count > 0)
             {
+                // Whether the address is on another route is decided later in InitiateAddUpdate by
+                // loading the record.
                 iRouteAddrKey = Converter.CastToInt(dsAttributes.Tables[0].Rows[0][0]);
-                // The route key read here is discarded. Whether the address is on another route is
-                // decided later in InitiateAddUpdate by loading the record.
-                Converter.CastToInt(dsAttributes.Tables[0].Rows[0][1]);
             }
             if (actionStatus.IsSuccess)
             {
@@ -345,14 +344,14 @@ namespace Welririx.SolidWasteManagement
                 routeAddress.AddressKey.AddressKey = iAddrKey;
                 if (raTask == SolidWasteRouteAddressTask.Transfer)
                 {
-                    // routeAddress1 is the existing record on the other route. TransferAddress
-                    // moves it, and routeAddress carries the destination values.
-                    ISolidWasteRouteAddress routeAddress1 = (ISolidWasteRouteAddress)(NewComponent("Welririx.SolidWasteManagement.SolidWasteRouteAddress", CurrentUser));
-                    if (routeAddress1 != null)
+                    // TransferAddress moves the existing record on the other route, and
+                    // routeAddress carries the destination values.
+                    ISolidWasteRouteAddress existingRouteAddress = (ISolidWasteRouteAddress)(NewComponent("Welririx.SolidWasteManagement.SolidWasteRouteAddress", CurrentUser));
+                    if (existingRouteAddress != null)
                     {
-                        routeAddress1.RouteAddressKey = iExistRouteAddrKey;
-                        actionStatus += routeAddress1.LoadByKey();
-                        routeAddress.Comments = routeAddress1.Comments;
+                        existingRouteAddress.RouteAddressKey = iExistRouteAddrKey;
+                        actionStatus += existingRouteAddress.LoadByKey();
+                        routeAddress.Comments = existingRouteAddress.Comments;
                         int iMaxIndex = NullDefault.IntDefault;
                         int iMaxSeq = NullDefault.IntDefault;
                         actionStatus += routeAddress.GetMaxIndexNo(out iMaxIndex);
@@ -362,7 +361,7 @@ namespace Welririx.SolidWasteManagement
                         {
                             routeAddress.IndexNumber = iMaxIndex + 1;
                             routeAddress.SequenceNumber = iMaxSeq + 1;
-                            actionStatus += routeAddress1.TransferAddress(routeAddress);
+                            actionStatus += existingRouteAddress.TransferAddress(routeAddress);
                         }
                     }
                     else
@@ -431,13 +430,13 @@ namespace Welririx.SolidWasteManagement
                             actionStatus += routeAddress.LoadByKey();
                             if (actionStatus.IsSuccess)
                             {
-                                int iOriginalRouteKey = Converter.CastToInt(GetStateValue(m_STATE_RouteKey));
-                                int iOldRouteKey = routeAddress.RouteKey.RouteKey;
+                                int iCurrRouteKey = Converter.CastToInt(GetStateValue(m_STATE_RouteKey));
+                                int iExistRouteKey = routeAddress.RouteKey.RouteKey;
                                 // An address already on this same route falls through without any
                                 // action, so it is neither re-added nor prompted for.
-                                if (iOriginalRouteKey != iOldRouteKey)
+                                if (iCurrRouteKey != iExistRouteKey)
                                 {
-                                    actionStatus = actionStatus + CallChildApplet("Welririx.SolidWasteManagement.SolidWasteTransferRouteAddressApplet", new EventDelegate(OnTransferRouteAddressAppletClose), new object[] { Converter.CastToInt(arrlstExistRouteAddrKey[iIndex]), Converter.CastToInt(GetStateValue(m_STATE_RouteKey)) });
+                                    actionStatus += CallChildApplet("Welririx.SolidWasteManagement.SolidWasteTransferRouteAddressApplet", new EventDelegate(OnTransferRouteAddressAppletClose), Converter.CastToInt(arrlstExistRouteAddrKey[iIndex]), Converter.CastToInt(GetStateValue(m_STATE_RouteKey)));
                                     // The break leaves the index on the prompted entry; the
                                     // callback advances it.
                                     break;
@@ -518,11 +517,11 @@ namespace Welririx.SolidWasteManagement
                 }
                 if (actionStatus.IsSuccess && dPager != null)
                 {
-                    DataTable dTableRouteAddr = new DataTable();
-                    dTableRouteAddr.Columns.Add(new DataColumn("gcAddressKey", typeof(Int32)));
-                    dTableRouteAddr.Columns.Add(new DataColumn("gcAddress", typeof(string)));
-                    dTableRouteAddr.Columns.Add(new DataColumn("gcArea", typeof(string)));
-                    dTableRouteAddr.Columns.Add(new DataColumn("gcSubDiv", typeof(string)));
+                    DataTable dTableAddress = new DataTable();
+                    dTableAddress.Columns.Add(new DataColumn("gcAddressKey", typeof(Int32)));
+                    dTableAddress.Columns.Add(new DataColumn("gcAddress", typeof(string)));
+                    dTableAddress.Columns.Add(new DataColumn("gcArea", typeof(string)));
+                    dTableAddress.Columns.Add(new DataColumn("gcSubDiv", typeof(string)));
                     IAddress address = (IAddress)(NewComponent("Welririx.Property.Address", CurrentUser));                    
                     // If the component is null, the error stops the row loop before address is
                     // used.
@@ -540,9 +539,9 @@ namespace Welririx.SolidWasteManagement
                         string sAddress = NullDefault.StringDefault;
                         if (actionStatus.IsSuccess)
                             actionStatus += address.AsString(out sAddress);
-                        // Column order must match dTableRouteAddr. The first column is the key
+                        // Column order must match dTableAddress. The first column is the key
                         // that select-all reads by index 0.
-                        dTableRouteAddr.Rows.Add(new object[] { address.AddressKey,sAddress,address.Area.Code,address.SubDivisionCode.Code});
+                        dTableAddress.Rows.Add(new object[] { address.AddressKey,sAddress,address.Area.Code,address.SubDivisionCode.Code});
                     }                    
                     object gridObj = GetControlValue(GetDecoratedName("gridAddr"));
                     if (gridObj != null)
@@ -553,7 +552,7 @@ namespace Welririx.SolidWasteManagement
                         actionStatus += grid.ClearData();
                         if (actionStatus.IsSuccess)
                         {
-                            actionStatus += grid.AddData(dTableRouteAddr, false);
+                            actionStatus += grid.AddData(dTableAddress, false);
                         }
                     }
                 }
@@ -570,9 +569,9 @@ namespace Welririx.SolidWasteManagement
             Result result = Result.Success;
             string sMessage = null;
             if (ServerApplication.Strings != null)
-                result = result + ServerApplication.Strings.LoadLocalString(ref sMessage, this, sMsgID);
+                result += ServerApplication.Strings.LoadLocalString(ref sMessage, this, sMsgID);
             if (result.IsSuccess && sMessage != null && sMessage.Length > 0)
-                result = result + OpenMessageBox(sMessage);
+                result += OpenMessageBox(sMessage);
             return result;
         }
 

@@ -194,10 +194,10 @@ namespace Welririx.SolidWasteManagement
 			// Resumes at the position InitiateAddUpdate saved before it opened the transfer
 			// applet; that entry is the address the user just answered for.
 			int iIndex  = Converter.CastToInt(this.GetStateValue(m_STATE_AL_Index));
-		 	ArrayList list = (ArrayList) this.GetStateValue(m_STATE_AL_AddrKey);
-            ArrayList altemp = (ArrayList) this.GetStateValue(m_STATE_AL_ExistRouteAddrKey);
-			int iAddr = Converter.CastToInt(list[iIndex]);
-            int iExistRouteAddrKey = Converter.CastToInt(altemp[iIndex]);
+		 	ArrayList alAddrKey = (ArrayList) this.GetStateValue(m_STATE_AL_AddrKey);
+            ArrayList alExistRouteAddrKey = (ArrayList) this.GetStateValue(m_STATE_AL_ExistRouteAddrKey);
+			int iAddr = Converter.CastToInt(alAddrKey[iIndex]);
+            int iExistRouteAddrKey = Converter.CastToInt(alExistRouteAddrKey[iIndex]);
 
 			if(raTask == SolidWasteRouteAddressTask.Skip)
 			{
@@ -217,7 +217,7 @@ namespace Welririx.SolidWasteManagement
 			{				
 				// Stop sets the index to the list length, so the InitiateAddUpdate call that
 				// follows finds nothing left to process.
-				this.SaveStateValue(m_STATE_AL_Index, altemp.Count);
+				this.SaveStateValue(m_STATE_AL_Index, alExistRouteAddrKey.Count);
 			}
 			// Processing resumes after every answer, even Stop, which then only saves the final
 			// index.
@@ -302,7 +302,6 @@ namespace Welririx.SolidWasteManagement
 			if (lobjResult.IsSuccess && data != null && data.Tables.Count > 0 && data.Tables[0].Rows.Count > 0) 
             {
 				iExistRouteAddrKey= Converter.CastToInt(data.Tables[0].Rows[0][0]);
-				Converter.CastToInt(data.Tables[0].Rows[0][1]);
 			}
 			// Every address appends exactly one entry to both lists (0 when not on a route),
 			// keeping them the same length and aligned by index. For example, selecting addresses
@@ -451,17 +450,17 @@ namespace Welririx.SolidWasteManagement
 			// pauses the loop; OnTransferRouteAddressAppletClose resumes it.
 			Result lobjResult = Result.Success;
 			int iIndex = 0;
-			ArrayList list = new ArrayList();			
+			ArrayList alExistRouteAddrKey = new ArrayList();			
 
 			if(this.GetStateValue(m_STATE_AL_ExistRouteAddrKey) != null)
 			{
-				list = (ArrayList) this.GetStateValue(m_STATE_AL_ExistRouteAddrKey);
+				alExistRouteAddrKey = (ArrayList) this.GetStateValue(m_STATE_AL_ExistRouteAddrKey);
 				if(this.GetStateValue(m_STATE_AL_Index) != null)
 					iIndex = Converter.CastToInt(this.GetStateValue(m_STATE_AL_Index));
 				else 
 					iIndex = 0;
                 
-				for(; iIndex < list.Count ; iIndex++)
+				for(; iIndex < alExistRouteAddrKey.Count ; iIndex++)
 				{
 					if(lobjResult.IsSuccess)
 					{					
@@ -469,12 +468,12 @@ namespace Welririx.SolidWasteManagement
 						// close callback knows which address the answer applies to.
 						this.SaveStateValue(m_STATE_AL_Index,iIndex);						
 						ISolidWasteRouteAddress objRouteAddr = null;      						
-						if(Converter.CastToInt(list[iIndex]) > 0)
+						if(Converter.CastToInt(alExistRouteAddrKey[iIndex]) > 0)
 						{
 							objRouteAddr= (ISolidWasteRouteAddress) NewComponent("Welririx.SolidWasteManagement.SolidWasteRouteAddress", CurrentUser);        
 							if(objRouteAddr != null)
 							{
-								objRouteAddr.RouteAddressKey= Converter.CastToInt(list[iIndex]);
+								objRouteAddr.RouteAddressKey= Converter.CastToInt(alExistRouteAddrKey[iIndex]);
 								lobjResult += objRouteAddr.LoadByKey();
 								if(lobjResult.IsSuccess)
 								{		
@@ -485,7 +484,7 @@ namespace Welririx.SolidWasteManagement
 									if(iCurrentRouteKey != iExistingRouteKey)
 									{
 										lobjResult += CallChildApplet("Welririx.SolidWasteManagement.SolidWasteTransferRouteAddressApplet", 
-											new EventDelegate(OnTransferRouteAddressAppletClose),Converter.CastToInt(list[iIndex]), Converter.CastToInt(this.GetStateValue(m_STATE_RouteKey)));
+											new EventDelegate(OnTransferRouteAddressAppletClose),Converter.CastToInt(alExistRouteAddrKey[iIndex]), Converter.CastToInt(this.GetStateValue(m_STATE_RouteKey)));
 										// Stops after opening one transfer dialog, so only one
 										// prompt is open at a time.
 										break;
@@ -500,14 +499,14 @@ namespace Welririx.SolidWasteManagement
 						}
 						else 
 						{
-							ArrayList temp = (ArrayList) this.GetStateValue(m_STATE_AL_AddrKey);
-							lobjResult += AddUpdateRouteAddress(Converter.CastToInt(temp[iIndex]),SolidWasteRouteAddressTask.Add, 0);
+							ArrayList alAddrKey = (ArrayList) this.GetStateValue(m_STATE_AL_AddrKey);
+							lobjResult += AddUpdateRouteAddress(Converter.CastToInt(alAddrKey[iIndex]),SolidWasteRouteAddressTask.Add, 0);
 						}
 					}
 				}
 			}
 			// On a break, this saves the index of the pending address; when the loop finishes, it
-			// saves list.Count.
+			// saves alExistRouteAddrKey.Count.
 			this.SaveStateValue(m_STATE_AL_Index, iIndex);
 			return lobjResult;
 		}
@@ -525,13 +524,12 @@ namespace Welririx.SolidWasteManagement
 			//Assemble schema to select data from			
 			DBOperativeCollection retCol = new DBOperativeCollection();
 			DBOperativeCollection whereCol = new DBOperativeCollection();
-			VisualDelegate pAddSearchApp = null;
-			pAddSearchApp =  FindChild("Welririx.Property.AddressSearchApplet");
+			VisualDelegate pAddSearchApp = FindChild("Welririx.Property.AddressSearchApplet");
 			if(pAddSearchApp != null)
-				lResult = lResult + CallChildApplet(pAddSearchApp, "GetSearchParams",retCol, whereCol,true);
+				lResult += CallChildApplet(pAddSearchApp, "GetSearchParams",retCol, whereCol,true);
 			SqlBuilder sqlHelper = new SqlBuilder(this.Context.CurrentUser.GetProvider());
 			DataSetPager addrData = null;
-			DataTablePager dataSet = null;
+			DataTablePager addrTable = null;
 			if (lResult.IsSuccess && sqlHelper != null) 
 			{
 				sqlHelper.InitializeQuery();
@@ -545,21 +543,21 @@ namespace Welririx.SolidWasteManagement
 				{
 					// Area and subdivision filters are added only when non-empty and are combined
 					// with the search applet's conditions.
-					object  lobjAddress = this.GetControlValue(GetDecoratedName("ebArea"));
-					if (lobjAddress != null && lobjAddress.ToString().Length > 0)
-						whereCol.Add(new IDOperativeByCommonID("Property","Address.Area",ComparisonOperator.EqualsTo,lobjAddress.ToString()));
-					lobjAddress = this.GetControlValue(GetDecoratedName("ebSubDivisionCode"));
-					if (lobjAddress != null && lobjAddress.ToString().Length > 0)
-						whereCol.Add(new IDOperativeByCommonID("Property","Address.SubDivisionCode",ComparisonOperator.EqualsTo,lobjAddress.ToString()));
+					object  lobjValue = this.GetControlValue(GetDecoratedName("ebArea"));
+					if (lobjValue != null && lobjValue.ToString().Length > 0)
+						whereCol.Add(new IDOperativeByCommonID("Property","Address.Area",ComparisonOperator.EqualsTo,lobjValue.ToString()));
+					lobjValue = this.GetControlValue(GetDecoratedName("ebSubDivisionCode"));
+					if (lobjValue != null && lobjValue.ToString().Length > 0)
+						whereCol.Add(new IDOperativeByCommonID("Property","Address.SubDivisionCode",ComparisonOperator.EqualsTo,lobjValue.ToString()));
                 
 					sqlHelper.SetAllWhereOperatives(whereCol);
 				}
 				lResult += sqlHelper.ExecuteSql(out addrData);
 			}
 			if (lResult.IsSuccess && addrData != null && addrData.Tables.Count > 0) 
-				dataSet = addrData.Tables[0];            
+				addrTable = addrData.Tables[0];            
             
-			if (lResult.IsSuccess && dataSet != null)
+			if (lResult.IsSuccess && addrTable != null)
 			{
 				DataTable table = new DataTable();
 				table.Columns.Add(new DataColumn("gcAddressKey",typeof(int)));
@@ -574,7 +572,7 @@ namespace Welririx.SolidWasteManagement
 						"Address componenet is null in LoadSearchGrid");
 				}
 
-                foreach (DataRow row in dataSet.Rows)
+                foreach (DataRow row in addrTable.Rows)
 				{
 					if (!lResult.IsSuccess)
 						break;

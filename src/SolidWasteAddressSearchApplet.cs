@@ -289,9 +289,8 @@ namespace Welririx.SolidWasteManagement
 
             if (rsltReturn.IsSuccess && dset != null && dset.Tables.Count > 0 && dset.Tables[0].Rows.Count > 0)
             {
-                //Find out RouteAddressKey and RouteKey
+                //Find out RouteAddressKey
                 iRtnRouteAddrKey = Converter.CastToInt(dset.Tables[0].Rows[0][0]);
-                int iRtnRouteKey = Converter.CastToInt(dset.Tables[0].Rows[0][1]);
             }
 
 
