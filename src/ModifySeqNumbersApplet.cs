@@ -97,7 +97,7 @@ namespace Welririx.SolidWasteManagement
 			{
 				res += CloseModalView(true, "Refresh");
 			}
-			else if (res.Code == 2018L)
+			else if (res.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				string sMsg = null;
 				ServerApplication.LogEntry("DefaultSaveRule", res);

@@ -386,7 +386,7 @@ namespace Welririx.SolidWasteManagement
             }
             // Code 2018 is shown to the user as the RecordModified message and logged, then turned
             // into success so the batch continues with the next address.
-            if (actionStatus.Code == 2018L)
+            if (actionStatus.Code == SolidWasteRoute.ResultCodes.RecordModified)
             {
                 DisplayMessage("RecordModified");
                 ServerApplication.LogEntry("AddUpdateRouteAddress", actionStatus);

@@ -426,7 +426,7 @@ namespace Welririx.SolidWasteManagement
 			}
 			// Result code 2018 is shown to the user as the "RecordModified" message, logged, and
 			// turned into success, so the remaining addresses are still processed.
-			if(lobjResult.Code == 2018L)
+			if(lobjResult.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{				
 				DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("AddUpdateRouteAddress",lobjResult);

@@ -426,7 +426,7 @@ namespace Welririx.SolidWasteManagement
 
             // Result code 2018 is shown to the user as the RecordModified message and logged. It
             // is then reset to success, so the loop carries on to the next address.
-            if (rsltReturn.Code == 2018)
+            if (rsltReturn.Code == SolidWasteRoute.ResultCodes.RecordModified)
             {
                 this.DisplayMessage("RecordModified");
                 ServerApplication.LogEntry("AddUpdateRouteAddress", rsltReturn);

@@ -419,13 +419,13 @@ namespace Welririx.SolidWasteManagement
 
 			// A result with code 2018 is reported with the RecordModified message, logged, and
 			// then replaced by success so the caller sees no error and the page stays as it is.
-			if (oResult.Code == 2018)
+			if (oResult.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				oResult += DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("DefaultSaveRule", oResult);
 				oResult = Result.Success;
 			}
-			else if (oResult.Code == 6011)
+			else if (oResult.Code == SolidWasteRoute.ResultCodes.DuplicateRouteId)
 			{
 				oResult += DisplayMessage("DuplicateRouteId");
 				ServerApplication.LogEntry("DefaultSaveRule", oResult);
@@ -527,7 +527,7 @@ namespace Welririx.SolidWasteManagement
 			{
 				oResult += LoadAddressesGrid();
 			}
-			else if (oResult.Code == 2018)
+			else if (oResult.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("OnDeleteAddress", oResult);
@@ -900,7 +900,7 @@ namespace Welririx.SolidWasteManagement
 				oResult += new Result(this, ResultCodesApplet.ComponentIsNull, ResultSeverity.Error, "RouteAddressCollection component is null in SaveIndices");
 			}
 
-			if (oResult.Code == 2018)
+			if (oResult.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				oResult += DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("SaveGridIndices", oResult);

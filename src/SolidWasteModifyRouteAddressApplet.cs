@@ -113,7 +113,7 @@ namespace Welririx.SolidWasteManagement
             {
                 ieResult += CloseModalView(true, "Refresh");
             }
-            else if (ieResult.Code == 2018)
+            else if (ieResult.Code == SolidWasteRoute.ResultCodes.RecordModified)
             {
                 ieResult += DisplayMessage("RecordModified");
                 ServerApplication.LogEntry("DefaultSaveRule", ieResult);

@@ -213,13 +213,13 @@ namespace Welririx.SolidWasteManagement
 			// Code 2018 (record modified) and 6011 (duplicate route ID) are shown to the user as
 			// messages and logged, and then reported as success so the framework does not treat
 			// them as a failure.
-			if (res.Code == 2018L)
+			if (res.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				res += DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("DefaultSaveRule", res);
 				res = Result.Success;
 			}
-			else if (res.Code == 6011L)
+			else if (res.Code == SolidWasteRoute.ResultCodes.DuplicateRouteId)
 			{
 				res += DisplayMessage("DuplicateRouteId");
 				ServerApplication.LogEntry("DefaultSaveRule", res);
@@ -346,7 +346,7 @@ namespace Welririx.SolidWasteManagement
 			{
 				res += LoadAddressesGrid();
 			}
-			else if (res.Code == 2018L)
+			else if (res.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("OnDeleteAddress", res);
@@ -816,7 +816,7 @@ namespace Welririx.SolidWasteManagement
 			
 			// A concurrent-edit conflict (2018) is shown to the user and cleared to success, so
 			// the grid still reloads afterward.
-			if (res.Code == 2018L)
+			if (res.Code == SolidWasteRoute.ResultCodes.RecordModified)
 			{
 				res += DisplayMessage("RecordModified");
 				ServerApplication.LogEntry("SaveGridIndices", res);
